@@ -157,6 +157,13 @@ namespace CylaRa.BedCounter
                 return;
             }
 
+            // Ticks do not run while the game is paused, so the pause is noted here, where the GUI
+            // still runs, for the first tick after it to show the loading view.
+            if (Find.TickManager.Paused)
+            {
+                wasGamePausedLastTick = true;
+            }
+
             // Only draw on the current map
             if (map != Find.CurrentMap)
             {
