@@ -1,7 +1,6 @@
 using System;
 using System.Diagnostics;
 using System.IO;
-using CylaRa.Core;
 using CylaRa.Example;
 using CylaRa.Settings;
 using Verse;
