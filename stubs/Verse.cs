@@ -24,20 +24,15 @@ namespace Verse
     }
 
     /// <summary>
-    /// A mod's folder, with the name and package id read from its About/About.xml.
+    /// A mod's folder, with the package id read from its About/About.xml.
     /// </summary>
     public class ModContentPack
     {
-        public string RootDir { get; }
-        public string Name { get; }
         public string PackageId { get; }
 
         public ModContentPack(string rootDir)
         {
-            RootDir = rootDir;
-            XElement about = XElement.Load(Path.Combine(rootDir, "About", "About.xml"));
-            Name = about.Element("name")?.Value;
-            PackageId = about.Element("packageId")?.Value;
+            PackageId = XElement.Load(Path.Combine(rootDir, "About", "About.xml")).Element("packageId")?.Value;
         }
     }
 
